@@ -11,6 +11,11 @@ namespace MAXButtonsPanel
 {
 	public partial class MainPanel : System.Windows.Forms.Form
 	{
+		/// <summary>
+		/// Where the MT4 expert binds the socket that takes the panel's codes.
+		/// </summary>
+		private const string ExpertEndpoint = "tcp://127.0.0.1:5555";
+
 		private unsafe HWND__* MT4Handle;
 
 		private uint m_WinMsg_ui;
@@ -73,9 +78,18 @@ namespace MAXButtonsPanel
 
 		private System.ComponentModel.IContainer components;
 
-		public MainPanel()
+		public unsafe MainPanel()
 		{
 			InitializeComponent();
+			// The expert passes its chart's window handle, as a decimal number, as the first argument.
+			string[] args = Environment.GetCommandLineArgs();
+			long handle;
+			if (args.Length > 1 && long.TryParse(args[1], out handle))
+			{
+				MT4Handle = (HWND__*)handle;
+			}
+			m_WinMsg_MT4 = Module1.RegisterWindowMessageW("MetaTrader4_Internal_Message");
+			cp = new ControlPanel();
 		}
 
 		private void InitializeComponent()
@@ -344,6 +358,22 @@ namespace MAXButtonsPanel
 			}
 		}
 
+		/// <summary>
+		/// Sends code to the MT4 expert. The socket is made on first use, and a send never waits
+		/// for an expert that is not listening.
+		/// </summary>
+		private unsafe void snd_msg(Button button, string code)
+		{
+			if (psocket == null)
+			{
+				pcontext = zmq.libzmq.zmq_ctx_new();
+				psocket = zmq.libzmq.zmq_socket(pcontext, zmq.libzmq.PUSH);
+				zmq.libzmq.zmq_connect(psocket, ExpertEndpoint);
+			}
+			byte[] message = System.Text.Encoding.ASCII.GetBytes(code);
+			zmq.libzmq.zmq_send(psocket, message, (UIntPtr)message.Length, zmq.libzmq.DONTWAIT);
+		}
+
 		private void GetMOEButton()
 		{
 		}
@@ -520,6 +550,35 @@ namespace MAXButtonsPanel
 		{
 			_ = Text;
 			MessageBox.Show("MT4 window state is " + Covered(MT4Handle));
+		}
+
+		/// <summary>
+		/// A window is covered when it is not in view: not visible, or minimised.
+		/// </summary>
+		private unsafe bool Covered(HWND__* window)
+		{
+			return !Module1.IsWindowVisible(window) || Module1.IsIconic(window);
+		}
+
+		private unsafe void la()
+		{
+			if (this.components != null)
+			{
+				((System.IDisposable)this.components).Dispose();
+			}
+			if (psocket != null)
+			{
+				// Unsent codes are dropped, so closing never waits for an expert.
+				int linger = 0;
+				zmq.libzmq.zmq_setsockopt(psocket, zmq.libzmq.LINGER, ref linger, (UIntPtr)sizeof(int));
+				zmq.libzmq.zmq_close(psocket);
+				psocket = null;
+			}
+			if (pcontext != null)
+			{
+				zmq.libzmq.zmq_ctx_term(pcontext);
+				pcontext = null;
+			}
 		}
 
 		protected override void Dispose(bool disposing)
