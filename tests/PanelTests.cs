@@ -70,9 +70,12 @@ public class PanelTests
 			}
 			finally
 			{
-				if (!panel.HasExited)
+				foreach (Process process in new[] { ok, panel })
 				{
-					panel.Kill();
+					if (!process.HasExited)
+					{
+						process.Kill();
+					}
 				}
 			}
 		}
