@@ -76,6 +76,8 @@ namespace MAXButtonsPanel
 
 		private System.Windows.Forms.ToolStripMenuItem showMT4WindowStateToolStripMenuItem;
 
+		private System.Windows.Forms.ToolStripMenuItem monitorsToolStripMenuItem;
+
 		private System.ComponentModel.IContainer components;
 
 		public unsafe MainPanel()
@@ -107,6 +109,7 @@ namespace MAXButtonsPanel
 			this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
 			this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
 			this.showMT4WindowStateToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.monitorsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.contextMenuStrip1.SuspendLayout();
 			base.SuspendLayout();
 			System.Drawing.Color foreColor = System.Drawing.Color.Blue;
@@ -207,9 +210,10 @@ namespace MAXButtonsPanel
 			this.button8.Click += new System.EventHandler(this.button8_Click);
 			this.toolTip1.ShowAlways = true;
 			this.toolTip1.Tag = "";
-			System.Windows.Forms.ToolStripItem[] items = new System.Windows.Forms.ToolStripItem[1]
+			System.Windows.Forms.ToolStripItem[] items = new System.Windows.Forms.ToolStripItem[2]
 			{
-				this.showMT4WindowStateToolStripMenuItem
+				this.showMT4WindowStateToolStripMenuItem,
+				this.monitorsToolStripMenuItem
 			};
 			this.contextMenuStrip1.Items.AddRange(items);
 			this.contextMenuStrip1.Name = "contextMenuStrip1";
@@ -220,6 +224,11 @@ namespace MAXButtonsPanel
 			this.showMT4WindowStateToolStripMenuItem.Size = size10;
 			this.showMT4WindowStateToolStripMenuItem.Text = "Show MT4 window state";
 			this.showMT4WindowStateToolStripMenuItem.Click += new System.EventHandler(this.showMT4WindowStateToolStripMenuItem_Click);
+			this.monitorsToolStripMenuItem.Name = "monitorsToolStripMenuItem";
+			System.Drawing.Size size11 = new System.Drawing.Size(190, 22);
+			this.monitorsToolStripMenuItem.Size = size11;
+			this.monitorsToolStripMenuItem.Text = "Monitors";
+			this.monitorsToolStripMenuItem.Click += new System.EventHandler(this.monitorsToolStripMenuItem_Click);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
 			base.AutoSize = true;
 			base.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
@@ -550,6 +559,15 @@ namespace MAXButtonsPanel
 		{
 			_ = Text;
 			MessageBox.Show("MT4 window state is " + Covered(MT4Handle));
+		}
+
+		private void monitorsToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			if (mon == null || mon.IsDisposed)
+			{
+				mon = new Monitors();
+			}
+			mon.Show();
 		}
 
 		/// <summary>

@@ -131,6 +131,24 @@ public class PanelTests
 			Assert.Equal("MT4 window state is False", stateShown());
 		}
 	}
+
+	[Fact]
+	public void MonitorsMenuItemOpensTheScreenList()
+	{
+		using (MainPanel panel = new MainPanel())
+		{
+			for (int opened = 0; opened < 2; opened++)
+			{
+				Click(panel, "monitorsToolStripMenuItem_Click");
+				Monitors monitors = (Monitors)Field(panel, "mon").GetValue(panel);
+				Click(monitors, "button1_Click");
+				Assert.True(monitors.Visible);
+				Assert.Equal(11 * Screen.AllScreens.Length, ((ListBox)Field(monitors, "listBox1").GetValue(monitors)).Items.Count);
+				// A closed window is made anew the next time.
+				monitors.Close();
+			}
+		}
+	}
 }
 
 public class PositionTests
