@@ -19,9 +19,24 @@ public class PanelTests
 {
 	private const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic;
 
+	/// <summary>
+	/// Mono keeps the current user's registry in files below $HOME/.mono/registry: the tests'
+	/// values go to a folder of their own instead.
+	/// </summary>
+	static PanelTests()
+	{
+		string store = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+		typeof(RegistryKey).Assembly.GetType("Microsoft.Win32.KeyHandler").GetField("user_store", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, store);
+	}
+
+	private static void Call(object form, string method, params object[] arguments)
+	{
+		form.GetType().GetMethod(method, Members).Invoke(form, arguments);
+	}
+
 	private static void Click(object form, string handler)
 	{
-		form.GetType().GetMethod(handler, Members).Invoke(form, new object[] { null, EventArgs.Empty });
+		Call(form, handler, null, EventArgs.Empty);
 	}
 
 	private static FieldInfo Field(object form, string name)
@@ -149,21 +164,6 @@ public class PanelTests
 			}
 		}
 	}
-}
-
-public class PositionTests
-{
-	private const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic;
-
-	/// <summary>
-	/// Mono keeps the current user's registry in files below $HOME/.mono/registry: the tests'
-	/// values go to a folder of their own instead.
-	/// </summary>
-	public PositionTests()
-	{
-		string store = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-		typeof(RegistryKey).Assembly.GetType("Microsoft.Win32.KeyHandler").GetField("user_store", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, store);
-	}
 
 	/// <summary>
 	/// Closes a panel that stands at place, with table as its risk/profit table.
@@ -172,8 +172,8 @@ public class PositionTests
 	{
 		using (MainPanel closing = new MainPanel { Location = place })
 		{
-			typeof(MainPanel).GetField("rpt", Members).SetValue(closing, table);
-			typeof(MainPanel).GetMethod("MainPanel_FormClosing", Members).Invoke(closing, new object[] { null, new FormClosingEventArgs(CloseReason.UserClosing, false) });
+			Field(closing, "rpt").SetValue(closing, table);
+			Call(closing, "MainPanel_FormClosing", null, new FormClosingEventArgs(CloseReason.UserClosing, false));
 		}
 	}
 
@@ -185,7 +185,7 @@ public class PositionTests
 		Close(place, null);
 		using (MainPanel panel = new MainPanel())
 		{
-			typeof(MainPanel).GetMethod("RestoreLocation", Members).Invoke(panel, new object[] { "", -1, -1 });
+			Call(panel, "RestoreLocation", "", -1, -1);
 			return panel.Location;
 		}
 	}
@@ -198,7 +198,7 @@ public class PositionTests
 		Assert.Equal(screen.Location, Reopen(new Point(screen.Right + 100, screen.Bottom + 50)));
 		using (MainPanel panel = new MainPanel())
 		{
-			typeof(MainPanel).GetMethod("RestoreLocation", Members).Invoke(panel, new object[] { "", 30, 40 });
+			Call(panel, "RestoreLocation", "", 30, 40);
 			Assert.Equal(new Point(30, 40), panel.Location);
 		}
 	}
