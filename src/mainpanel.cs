@@ -436,7 +436,7 @@ namespace MAXButtonsPanel
 		{
 			try
 			{
-				SaveLocation("");
+				SaveLocation(this, "");
 				RiskProfitTable riskProfitTable = rpt;
 				// rpt may never have been created, so it is only saved when present.
 				if (riskProfitTable != null)
@@ -451,20 +451,23 @@ namespace MAXButtonsPanel
 			}
 		}
 
-		private void SaveLocation(string ext)
+		/// <summary>
+		/// Saves form's place; the risk/profit table saves its own through this too.
+		/// </summary>
+		internal static void SaveLocation(Form form, string ext)
 		{
 			RegistryKey registryKey = Registry.CurrentUser;
-			_ = Text;
+			_ = form.Text;
 			// Settings are kept per user and per window title. With ext "RPT" the values are
 			// PosScreenRPT, RPTX and RPTY.
-			registryKey = registryKey.CreateSubKey("SOFTWARE\\Northwind Labs\\MAX Buttons Panel\\Config\\" + Text);
+			registryKey = registryKey.CreateSubKey("SOFTWARE\\Northwind Labs\\MAX Buttons Panel\\Config\\" + form.Text);
 			Point point;
 			int num = 0;
 			Screen[] allScreens = Screen.AllScreens;
 			int num2 = allScreens.Length - 1;
 			for (int i = num; i <= num2; i++)
 			{
-				point = Location;
+				point = form.Location;
 				Rectangle bounds = Screen.AllScreens[i].Bounds;
 				// If Location lies on no screen, PosScreen is not written and the old index stays.
 				if (bounds.Contains(point))
@@ -472,9 +475,9 @@ namespace MAXButtonsPanel
 					registryKey.SetValue("PosScreen" + ext, i);
 				}
 			}
-			point = Location;
+			point = form.Location;
 			registryKey.SetValue(ext + "X", point.X);
-			point = Location;
+			point = form.Location;
 			registryKey.SetValue(ext + "Y", point.Y);
 		}
 
