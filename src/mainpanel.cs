@@ -479,6 +479,7 @@ namespace MAXButtonsPanel
 			registryKey.SetValue(ext + "X", point.X);
 			point = form.Location;
 			registryKey.SetValue(ext + "Y", point.Y);
+			registryKey.Close();
 		}
 
 		private void RestoreLocation(string ext, int x, int y)
@@ -500,6 +501,7 @@ namespace MAXButtonsPanel
 				value = registryKey.GetValue("PosScreen" + ext);
 				value2 = registryKey.GetValue(ext + "X");
 				value3 = registryKey.GetValue(ext + "Y");
+				registryKey.Close();
 				screen = Screen.AllScreens[0];
 				if (value != null)
 				{
