@@ -208,7 +208,9 @@ public class PanelTests
 	{
 		Rectangle screen = Screen.AllScreens[0].Bounds;
 		Close(screen.Location, new RiskProfitTable { Location = new Point(screen.X + 200, screen.Y + 60) });
-		RegistryKey config = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Northwind Labs\\MAX Buttons Panel\\Config\\");
-		Assert.Equal(new object[] { 0, screen.X + 200, screen.Y + 60 }, new[] { config.GetValue("PosScreenRPT"), config.GetValue("RPTX"), config.GetValue("RPTY") });
+		using (RegistryKey config = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Northwind Labs\\MAX Buttons Panel\\Config\\"))
+		{
+			Assert.Equal(new object[] { 0, screen.X + 200, screen.Y + 60 }, new[] { config.GetValue("PosScreenRPT"), config.GetValue("RPTX"), config.GetValue("RPTY") });
+		}
 	}
 }

@@ -7,12 +7,14 @@ using zmq;
 
 internal static unsafe class Expert
 {
+	private const string Endpoint = "tcp://127.0.0.1:5555";
+
 	private static int Main()
 	{
 		socket_t* socket = libzmq.zmq_socket(libzmq.zmq_ctx_new(), libzmq.PULL);
-		if (libzmq.zmq_bind(socket, "tcp://127.0.0.1:5555") != 0)
+		if (libzmq.zmq_bind(socket, Endpoint) != 0)
 		{
-			Console.Error.WriteLine("Cannot bind tcp://127.0.0.1:5555");
+			Console.Error.WriteLine("Cannot bind " + Endpoint);
 			return 1;
 		}
 		byte[] buffer = new byte[256];
