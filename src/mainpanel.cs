@@ -583,7 +583,7 @@ namespace MAXButtonsPanel
 			return !Module1.IsWindowVisible(window) || Module1.IsIconic(window);
 		}
 
-		private unsafe void la()
+		private unsafe void DisposeComponentsAndSocket()
 		{
 			if (this.components != null)
 			{
@@ -610,7 +610,7 @@ namespace MAXButtonsPanel
 			{
 				try
 				{
-					la();
+					DisposeComponentsAndSocket();
 				}
 				finally
 				{
