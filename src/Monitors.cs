@@ -24,7 +24,7 @@ namespace MAXButtonsPanel
 		{
 			if (this.components != null)
 			{
-				((System.IDisposable)this.components).Dispose();
+				this.components.Dispose();
 			}
 		}
 

@@ -457,7 +457,6 @@ namespace MAXButtonsPanel
 		internal static void SaveLocation(Form form, string ext)
 		{
 			RegistryKey registryKey = Registry.CurrentUser;
-			_ = form.Text;
 			// Settings are kept per user and per window title. With ext "RPT" the values are
 			// PosScreenRPT, RPTX and RPTY.
 			registryKey = registryKey.CreateSubKey("SOFTWARE\\Northwind Labs\\MAX Buttons Panel\\Config\\" + form.Text);
@@ -494,7 +493,6 @@ namespace MAXButtonsPanel
 			try
 			{
 				registryKey = Registry.CurrentUser;
-				_ = Text;
 				// CreateSubKey creates an empty key on first run. All values then read as null and
 				// the form does not move.
 				registryKey = registryKey.CreateSubKey("SOFTWARE\\Northwind Labs\\MAX Buttons Panel\\Config\\" + Text);
@@ -562,7 +560,6 @@ namespace MAXButtonsPanel
 
 		private unsafe void showMT4WindowStateToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			_ = Text;
 			MessageBox.Show("MT4 window state is " + Covered(MT4Handle));
 		}
 
@@ -587,7 +584,7 @@ namespace MAXButtonsPanel
 		{
 			if (this.components != null)
 			{
-				((System.IDisposable)this.components).Dispose();
+				this.components.Dispose();
 			}
 			if (psocket != null)
 			{
