@@ -437,11 +437,10 @@ namespace MAXButtonsPanel
 			try
 			{
 				SaveLocation(this, "");
-				RiskProfitTable riskProfitTable = rpt;
 				// rpt may never have been created, so it is only saved when present.
-				if (riskProfitTable != null)
+				if (rpt != null)
 				{
-					riskProfitTable.SaveLocation("RPT");
+					rpt.SaveLocation("RPT");
 				}
 			}
 			catch (Exception ex)
@@ -456,28 +455,20 @@ namespace MAXButtonsPanel
 		/// </summary>
 		internal static void SaveLocation(Form form, string ext)
 		{
-			RegistryKey registryKey = Registry.CurrentUser;
 			// Settings are kept per user and per window title. With ext "RPT" the values are
 			// PosScreenRPT, RPTX and RPTY.
-			registryKey = registryKey.CreateSubKey("SOFTWARE\\Northwind Labs\\MAX Buttons Panel\\Config\\" + form.Text);
-			Point point;
-			int num = 0;
+			RegistryKey registryKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Northwind Labs\\MAX Buttons Panel\\Config\\" + form.Text);
 			Screen[] allScreens = Screen.AllScreens;
-			int num2 = allScreens.Length - 1;
-			for (int i = num; i <= num2; i++)
+			for (int i = 0; i < allScreens.Length; i++)
 			{
-				point = form.Location;
-				Rectangle bounds = Screen.AllScreens[i].Bounds;
 				// If Location lies on no screen, PosScreen is not written and the old index stays.
-				if (bounds.Contains(point))
+				if (allScreens[i].Bounds.Contains(form.Location))
 				{
 					registryKey.SetValue("PosScreen" + ext, i);
 				}
 			}
-			point = form.Location;
-			registryKey.SetValue(ext + "X", point.X);
-			point = form.Location;
-			registryKey.SetValue(ext + "Y", point.Y);
+			registryKey.SetValue(ext + "X", form.Location.X);
+			registryKey.SetValue(ext + "Y", form.Location.Y);
 			registryKey.Close();
 		}
 
