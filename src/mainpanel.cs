@@ -474,74 +474,55 @@ namespace MAXButtonsPanel
 
 		private void RestoreLocation(string ext, int x, int y)
 		{
-			Screen screen = null;
-			RegistryKey registryKey = null;
-			Point point = default(Point);
-			object value = null;
-			object value2 = null;
-			object value3 = null;
-			Point location = default(Point);
 			try
 			{
-				registryKey = Registry.CurrentUser;
 				// CreateSubKey creates an empty key on first run. All values then read as null and
 				// the form does not move.
-				registryKey = registryKey.CreateSubKey("SOFTWARE\\Northwind Labs\\MAX Buttons Panel\\Config\\" + Text);
-				value = registryKey.GetValue("PosScreen" + ext);
-				value2 = registryKey.GetValue(ext + "X");
-				value3 = registryKey.GetValue(ext + "Y");
+				RegistryKey registryKey = Registry.CurrentUser.CreateSubKey("SOFTWARE\\Northwind Labs\\MAX Buttons Panel\\Config\\" + Text);
+				object savedScreen = registryKey.GetValue("PosScreen" + ext);
+				object savedX = registryKey.GetValue(ext + "X");
+				object savedY = registryKey.GetValue(ext + "Y");
 				registryKey.Close();
-				screen = Screen.AllScreens[0];
-				if (value != null)
+				Screen screen = Screen.AllScreens[0];
+				if (savedScreen != null)
 				{
 					try
 					{
 						// An out-of-range saved index, or a value that is not an int, falls back
 						// to the first screen.
-						screen = Screen.AllScreens[(int)value];
+						screen = Screen.AllScreens[(int)savedScreen];
 					}
 					catch (Exception)
 					{
 						screen = Screen.AllScreens[0];
 					}
 				}
-				point = default(Point);
 				if (x < 0 && y < 0)
 				{
-					if (value2 != null && value3 != null)
+					if (savedX != null && savedY != null)
 					{
-						location = new Point((int)value2, (int)value3);
-						point = location;
-						Rectangle bounds = screen.Bounds;
+						Point point = new Point((int)savedX, (int)savedY);
 						// A saved point inside the screen keeps its offset. For bounds at
 						// (1920,0), saved (2000,50) gives offset (80,50) and lands at (2000,50).
 						// Saved (100,50) falls outside and snaps to (1920,0).
+						Rectangle bounds = screen.Bounds;
 						if (bounds.Contains(point))
 						{
-							Rectangle bounds2 = screen.Bounds;
-							point.X = (int)value2 - bounds2.X;
-							Rectangle bounds3 = screen.Bounds;
-							point.Y = (int)value3 - bounds3.Y;
+							point.X = (int)savedX - bounds.X;
+							point.Y = (int)savedY - bounds.Y;
 						}
 						else
 						{
 							point.X = 0;
 							point.Y = 0;
 						}
-						Rectangle bounds4 = screen.Bounds;
-						Point location2 = bounds4.Location;
-						Rectangle bounds5 = screen.Bounds;
-						Point location3 = bounds5.Location;
-						Point location4 = new Point(location3.X + point.X, location2.Y + point.Y);
-						base.Location = location4;
+						base.Location = new Point(bounds.X + point.X, bounds.Y + point.Y);
 					}
 				}
 				else
 				{
 					// Explicit coordinates bypass the registry entirely.
-					point = new Point(x, y);
-					location = point;
-					base.Location = location;
+					base.Location = new Point(x, y);
 				}
 			}
 			catch (Exception)
